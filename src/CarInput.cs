@@ -26,9 +26,8 @@ public class CarInput: MonoBehaviour
     public void Awake()
     {
         carInput = this;
-        // GetInt returns 0 when the key was never set, so then none of the three control panels is
-        // shown.
-        controllType = PlayerPrefs.GetInt("ControllType");
+        // With no saved type the first control panel is shown.
+        controllType = PlayerPrefs.GetInt("ControllType", 1);
         controllType1.SetActive(false);
         controllType2.SetActive(false);
         controllType3.SetActive(false);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Stores;
 
 public class CarWheelModification : MonoBehaviour
 {
@@ -17,8 +16,8 @@ public class CarWheelModification : MonoBehaviour
         for (int i = 0; i < axles.allWheels.Length; i++)
         {
             GameObject wheel = Instantiate(wheelPrefab);
-            // SetParent keeps world position, so the wheel stays where the prefab spawned.
-            wheel.transform.SetParent(axles.allWheels[i].transform);
+            // Without keeping its world position, the wheel goes where its wheel is.
+            wheel.transform.SetParent(axles.allWheels[i].transform, false);
         }
     }
 

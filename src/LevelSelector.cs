@@ -97,9 +97,9 @@ public class LevelSelector : MonoBehaviour
 
             this.level.weather = this.levelWeather;
 
-            // The prize shows only when the best score is strictly above bronze. Each later check
-            // replaces the sprite, so the highest tier reached wins.
-            if (this.level.bestScore > this.level.bronzeScore)
+            // The prize shows once the best score reaches bronze. Each later check replaces the
+            // sprite, so the highest tier reached wins.
+            if (this.level.bestScore >= this.level.bronzeScore)
             {
                 this.prizeImage.gameObject.SetActive(true);
             }
@@ -247,7 +247,7 @@ public class LevelSelector : MonoBehaviour
 
             GameData.Data.collectData.playedInTournames++;
 
-            MainMenu.instance.StartLevel(this.level, this.transform.GetChild(0).GetComponent<Image>().sprite);
+            MainMenu.instance.StartLevel(this.level, this.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite);
         }
     }
 

@@ -1,0 +1,14 @@
+// Stand-in for Standard Assets' cross-platform input: virtual axes kept by name.
+using System.Collections.Generic;
+
+namespace UnityStandardAssets.CrossPlatformInput
+{
+    public static class CrossPlatformInputManager
+    {
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+        public static void SetAxis(string name, float value) { axes[name] = value; }
+
+        public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0; }
+    }
+}
