@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Firebase.Auth;
@@ -60,10 +61,10 @@ public abstract class SceneTest : IDisposable
         return loading;
     }
 
-    /// <summary>Steps frames until done holds (callbacks may come from other threads), at most for the given seconds.</summary>
+    /// <summary>Steps frames until done holds (callbacks come from pool threads), at most for the given real seconds.</summary>
     protected static void RunUntil(Func<bool> done, float seconds = 10)
     {
-        for (int i = 0; i < seconds * 60 && !done(); i++)
+        for (var watch = Stopwatch.StartNew(); !done() && watch.Elapsed.TotalSeconds < seconds;)
         {
             Thread.Sleep(1);
             Engine.Step();
