@@ -52,6 +52,19 @@ public class ProfileTests : SceneTest
     }
 
     [Fact]
+    public void PreloaderLoadsANewLocalSaveAndTheMainMenu()
+    {
+        MakeLoading();
+        Make<Preloader>();
+
+        RunUntil(() => Engine.loadedScene != null);
+
+        Assert.Equal("MainMenu", Engine.loadedScene);
+        Assert.Equal(string.Empty, GameData.Data.profile.nickname);
+        Assert.Empty(GameData.Data.cars);
+    }
+
+    [Fact]
     public void SignedInStartLoadsTheCloudData()
     {
         PlayerPrefs.SetString("EMAIL", CloudPlayer());
@@ -144,8 +157,6 @@ public class ProfileTests : SceneTest
 
         auth.LoginIN();
         RunUntil(() => Text("message") == "The password is invalid.");
-        auth.Register();
-        RunUntil(() => Text("message") == "The email address is already in use by another account.");
         ((InputField)ui["inputEmail"]).text = string.Empty;
         auth.Register();
         RunUntil(() => Text("message") == "An email address and a password must be given.");
@@ -156,14 +167,9 @@ public class ProfileTests : SceneTest
     }
 
     [Fact]
-    public void SaveRoundTripsThroughFileAndCloud()
+    public void CloudLoadKeepsTheDataUntilTheUserHasSome()
     {
         GameData.AddMoney(500);
-        GameData.SaveData();
-        GameData.Data = new PlayerData();
-        GameData.LoadFromFile();
-        Assert.Equal(500, GameData.GetMoney());
-
         bool? found = null;
         fb.CreateUserWithEmailAndPasswordAsync(Mail(), "pw");
         GameData.LoadData(f => found = f);

@@ -5,16 +5,12 @@ using System.Threading;
 using Firebase.Auth;
 using LlockhamIndustries.Decals;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>
-/// Starts each test from a clean engine and save folder, builds the objects a scene would hold and
-/// drives the engine stand-in's frame loop.
-/// </summary>
-public abstract class SceneTest : IDisposable
+/// <summary>Starts each test from a clean engine and save folder; builds a scene's objects.</summary>
+public abstract class SceneTest
 {
     protected SceneTest()
     {
@@ -26,19 +22,12 @@ public abstract class SceneTest : IDisposable
         GameData.FirebaseStart();
     }
 
-    public void Dispose()
-    {
-        Engine.Reset();
-        FirebaseAuth.DefaultInstance.SignOut();
-    }
-
     /// <summary>A component on a new active object: its Awake has run.</summary>
-    protected static T Make<T>(string name = null) where T : Component, new()
+    protected static T Make<T>() where T : Component, new()
     {
-        return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+        return new GameObject(typeof(T).Name).AddComponent<T>();
     }
 
-    /// <summary>A hidden, fully faded group.</summary>
     protected static FadeGroup MakeFade()
     {
         FadeGroup fade = Make<FadeGroup>();
@@ -57,11 +46,11 @@ public abstract class SceneTest : IDisposable
     protected static LoadingUI MakeLoading()
     {
         LoadingUI loading = Make<LoadingUI>();
-        loading.panel = Hidden("LoadingPanel");
+        loading.panel = Hidden();
         return loading;
     }
 
-    /// <summary>Steps frames until done holds (callbacks come from pool threads), at most for the given real seconds.</summary>
+    /// <summary>Steps frames until done holds, for at most the given real seconds (Firebase answers on pool threads).</summary>
     protected static void RunUntil(Func<bool> done, float seconds = 10)
     {
         for (var watch = Stopwatch.StartNew(); !done() && watch.Elapsed.TotalSeconds < seconds;)
@@ -72,11 +61,7 @@ public abstract class SceneTest : IDisposable
         Assert.True(done());
     }
 
-    /// <summary>
-    /// A car as the game's car objects are built, inactive like a prefab: vehicle stand-ins with
-    /// two wheels, two parts of each look category, two performance parts, decals and the scripts
-    /// that a car carries.
-    /// </summary>
+    /// <summary>An inactive car prefab: two wheels, two parts a look category, two engine parts, two decals.</summary>
     protected static GameObject MakeCar(string name = "Car", int price = 1000, int needCards = 0)
     {
         GameObject car = Hidden(name);
@@ -124,7 +109,7 @@ public abstract class SceneTest : IDisposable
         modification.carModifications.modifications.Add(new Modification { name = "Turbo", modificationType = CarUIModification.ModificationType.Engine, power = 15 });
 
         DecalSystem decals = car.AddComponent<DecalSystem>();
-        GameObject decal = Hidden("Decal");
+        GameObject decal = Hidden();
         decals.decalPrefab = decal.AddComponent<DecalController>();
         decals.decalPrefab.render = decal.AddComponent<ProjectionRenderer>();
         decals.decalPrefab.mat = new Material();

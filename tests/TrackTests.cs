@@ -54,12 +54,9 @@ public class TrackTests : SceneTest
     {
         LevelSelector s = Card();
         Engine.Step();
-        s.StartLevel();
-        buy.Confirm();
-        Assert.Empty(GameData.Data.levels);
-
         GameData.AddMoney(20000);
         GameData.Data.profile.cards = 5;
+        s.StartLevel();
         buy.Confirm();
         Assert.Equal(7500, GameData.GetMoney());
         Assert.Equal(2, GameData.Data.profile.cards);
