@@ -54,7 +54,7 @@ namespace UnityEngine
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Coroutine> queued = new List<Coroutine>();
-        static List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
+        static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static int mainThread = Thread.CurrentThread.ManagedThreadId;
         static int frame;
@@ -96,14 +96,16 @@ namespace UnityEngine
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += FrameTime;
+            Coroutine[] started;
             lock (queued)
             {
-                foreach (Coroutine c in queued)
-                {
-                    coroutines.Add(c);
-                    Resume(c);
-                }
+                started = queued.ToArray();
                 queued.Clear();
+            }
+            foreach (Coroutine c in started)
+            {
+                coroutines.Add(c);
+                Resume(c);
             }
             MonoBehaviour[] live = Behaviours();
             foreach (MonoBehaviour b in live.Where(b => !b.started && Live(b)))
@@ -115,7 +117,7 @@ namespace UnityEngine
             ResumeWhere(c => c.fixedStep);
             Each(live, "Update");
             var due = invokes.Where(i => i.at <= Time.time).ToList();
-            invokes = invokes.Except(due).ToList();
+            invokes.RemoveAll(i => i.at <= Time.time);
             foreach (var i in due.Where(i => !i.owner.IsDead))
             {
                 Call(i.owner, i.method, null);
