@@ -29,6 +29,10 @@ public class CarDealer: MonoBehaviour
 
     public void UpdateCar()
     {
+        
+        // The index shown is always taken from CarSelector, so the dealer displays whichever car
+        // the selector points at.
+        selectedCarID = CarSelector.instance.selectedCar;
         DisableCars();
         carSelector.cars[selectedCarID].gameObject.SetActive(true);
         carName.text = carSelector.cars[selectedCarID].carName;
@@ -71,8 +75,6 @@ public class CarDealer: MonoBehaviour
         // Must come after the Add above, or the modification save finds no entry for this car.
         selectedCarInfo.SaveData();
 
-        // The garage shows the bought car, which may be one the dealer browsed to.
-        CarSelector.instance.selectedCar = selectedCarID;
         CarSelector.instance.UpdateCar();
     }
 

@@ -58,8 +58,6 @@ public class CarSelector : MonoBehaviour
         if (findCarData == null)
         {
             carDealer.SetActive(true);
-            // The dealer takes over at this index and browses on from there.
-            CarDealer.instance.selectedCarID = selectedCar;
             CarDealer.instance.UpdateCar();
             return;
         }

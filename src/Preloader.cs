@@ -33,6 +33,7 @@ public class Preloader : MonoBehaviour
             {
                 GameData.LoadFromFile();
                 GetDataState(false);
+                return;
             }
             GameData.LoadData(GetDataState);
         });

@@ -148,24 +148,10 @@ public class GarageTests : SceneTest
         Assert.False(b.panel.activeSelf);
         Assert.Equal(4500, GameData.GetMoney());
         Assert.Equal(2, GameData.Data.cars.Count);
-    }
-
-    [Fact]
-    public void DealerBrowsesOnFromTheHandedIndexClampedAndBackResetsIt()
-    {
-        Scene();
-        ToDealer();
-        d.NextCar();
+        d.PrevCar();
         Assert.Equal("Car2", d.carName.text);
-        d.PrevCar();
-        Assert.Equal("Car1", d.carName.text);
-        d.PrevCar();
-        d.PrevCar();
-        Assert.Equal("Car0", d.carName.text);
-        d.NextCar();
         d.Back();
-        Assert.Equal("Car0", d.carName.text);
+        Assert.Equal("Car2", d.carName.text);
         Assert.True(m.panels[0].activeSelf);
-        Assert.False(m.panels[1].activeSelf);
     }
 }

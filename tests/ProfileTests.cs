@@ -27,6 +27,16 @@ public class ProfileTests : SceneTest
         return email;
     }
 
+    static void StartSignedIn(string email, string password)
+    {
+        PlayerPrefs.SetString("EMAIL", email);
+        PlayerPrefs.SetString("PASSWORD", password);
+        PlayerPrefs.SetInt("IsSigned", 1);
+        MakeLoading();
+        Make<Preloader>();
+        RunUntil(() => Engine.loadedScene == "MainMenu");
+    }
+
     T Wire<T>(string email = "", string password = "") where T : MonoBehaviour, new()
     {
         MakeLoading();
@@ -67,14 +77,19 @@ public class ProfileTests : SceneTest
     [Fact]
     public void SignedInStartLoadsTheCloudData()
     {
-        PlayerPrefs.SetString("EMAIL", CloudPlayer());
-        PlayerPrefs.SetString("PASSWORD", "pw");
-        PlayerPrefs.SetInt("IsSigned", 1);
-        MakeLoading();
-        Make<Preloader>();
-
-        RunUntil(() => Engine.loadedScene == "MainMenu");
+        StartSignedIn(CloudPlayer(), "pw");
         Assert.Equal(900, GameData.GetMoney());
+    }
+
+    [Fact]
+    public void FailedSavedSignInKeepsTheLocalFile()
+    {
+        string email = CloudPlayer();
+        GameData.AddMoney(40);
+        GameData.SaveData();
+        fb.SignInWithEmailAndPasswordAsync(email, "pw");
+        StartSignedIn(email, "wrong");
+        Assert.Equal(40, GameData.GetMoney());
     }
 
     [Fact]
