@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Firebase.Auth;
+using Firebase.Extensions;
 using UnityEngine.SceneManagement;
 
 public class AuthController : MonoBehaviour
@@ -37,9 +38,8 @@ public class AuthController : MonoBehaviour
         loadingPanel.gameObject.SetActive(false);
 
         string email = PlayerPrefs.GetString("EMAIL");
-        string password = PlayerPrefs.GetString("PASSWORD");
 
-        if (email != string.Empty && password != string.Empty)
+        if (email != string.Empty)
         {
            loginPanel.gameObject.SetActive(true);
         }
@@ -67,7 +67,7 @@ public class AuthController : MonoBehaviour
     {
         loadingImage.SetActive(true);
 
-        Preloader.auth.CreateUserWithEmailAndPasswordAsync(inputEmail.text, inputPassword.text).ContinueWith(task => {
+        Preloader.auth.CreateUserWithEmailAndPasswordAsync(inputEmail.text, inputPassword.text).ContinueWithOnMainThread(task => {
             if (task.IsCanceled)
             {
                 Debug.Log("CreateUserWithEmailAndPasswordAsync was canceled.");
@@ -91,7 +91,6 @@ public class AuthController : MonoBehaviour
             message.text = "User created successfully";
 
             PlayerPrefs.SetString("EMAIL", inputEmail.text);
-            PlayerPrefs.SetString("PASSWORD", inputPassword.text);
             PlayerPrefs.SetInt("IsSigned", 1);
 
             GameData.Data.profile.nickname = inputNickname.text;
@@ -131,7 +130,7 @@ public class AuthController : MonoBehaviour
     {
         loadingPanel.gameObject.SetActive(true);
         loadingImage.SetActive(true);
-        Preloader.auth.SignInWithEmailAndPasswordAsync(email, password).ContinueWith(task =>
+        Preloader.auth.SignInWithEmailAndPasswordAsync(email, password).ContinueWithOnMainThread(task =>
         {
             if (task.IsCanceled)
             {
@@ -150,7 +149,6 @@ public class AuthController : MonoBehaviour
             }
 
             PlayerPrefs.SetString("EMAIL", email);
-            PlayerPrefs.SetString("PASSWORD", password);
             PlayerPrefs.SetInt("IsSigned", 1);
 
             FirebaseUser newUser = task.Result;

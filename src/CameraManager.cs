@@ -67,6 +67,11 @@ public class CameraManager: MonoBehaviour
         else
         {
             mainCarCamera.SetActive(true);
+            if (lastActiveCam != null)
+            {
+                lastActiveCam.SetActive(false);
+                lastActiveCam = null;
+            }
         }
 
         // K toggles between the chase camera and the trackside cameras; the change takes effect on

@@ -172,7 +172,7 @@ public class CarDriftCalc : MonoBehaviour
     {
         Vector3 heading = transform.forward;
         Vector3 velocity = rb.velocity;
-        velocity *= 1f / rb.velocity.magnitude;
+        velocity *= rb.velocity.magnitude > 0 ? 1f / rb.velocity.magnitude : 0f;
         float dotForward = Vector3.Dot(velocity, heading);
         float dotUp = Vector3.Dot(Vector3.up, Vector3.Cross(heading, velocity));
         angle = Mathf.Atan2(dotUp, dotForward) * 180.0f / 3.141592f;

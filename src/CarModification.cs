@@ -83,6 +83,8 @@ public class CarModification : MonoBehaviour
     }
 
     Modification defModification;
+    float frontSuspensionRate;
+    float frontSuspensionTravel;
     public void StoreParams()
     {
         defModification = new Modification();
@@ -98,8 +100,8 @@ public class CarModification : MonoBehaviour
 
 
 
-        defModification.suspensionHeight = axles.frontAxle.suspensionRate;
-        defModification.suspensionDamp = axles.frontAxle.suspensionTravel;
+        frontSuspensionRate = axles.frontAxle.suspensionRate;
+        frontSuspensionTravel = axles.frontAxle.suspensionTravel;
         defModification.brakePower = axles.frontAxle.brakeFrictionTorque;
 
         defModification.suspensionDamp = axles.rearAxle.suspensionRate;
@@ -129,8 +131,8 @@ public class CarModification : MonoBehaviour
         drivetrain.shiftDownRPM = m.shiftDownRpm;
         drivetrain.differentialLockCoefficient = m.diffLock;
 
-        axles.frontAxle.suspensionRate = m.suspensionDamp;
-        axles.frontAxle.suspensionTravel = m.suspensionHeight;
+        axles.frontAxle.suspensionRate = frontSuspensionRate;
+        axles.frontAxle.suspensionTravel = frontSuspensionTravel;
         axles.frontAxle.brakeFrictionTorque = m.brakePower;
 
         axles.rearAxle.suspensionRate = m.suspensionDamp;
@@ -283,7 +285,7 @@ public class CarModification : MonoBehaviour
             }
             string s = carData.carModification;
             Modifications mod = JsonUtility.FromJson<Modifications>(s);
-            for (int i = 0; i < mod.modifications.Count; i++)
+            for (int i = 0; i < mod.modifications.Count && i < carModifications.modifications.Count; i++)
             {
                 carModifications.modifications[i].isBuyed = mod.modifications[i].isBuyed;
                 carModifications.modifications[i].isEquiped = mod.modifications[i].isEquiped;

@@ -239,7 +239,7 @@ public class CarVisualTuning : MonoBehaviour
 
             CarTuning carTuning = (CarTuning)JsonUtility.FromJson(json, typeof(CarTuning));
 
-            for (int i = 0; i < this.carTuning.frontBumpers.Count; i++)
+            for (int i = 0; i < this.carTuning.frontBumpers.Count && i < carTuning.frontBumpers.Count; i++)
             {
                 this.carTuning.frontBumpers[i].price = carTuning.frontBumpers[i].price;
 
@@ -252,7 +252,7 @@ public class CarVisualTuning : MonoBehaviour
                 this.carTuning.frontBumpers[i].isEquiped = carTuning.frontBumpers[i].isEquiped;
             }
 
-            for (int j = 0; j < this.carTuning.rearBumpers.Count; j++)
+            for (int j = 0; j < this.carTuning.rearBumpers.Count && j < carTuning.rearBumpers.Count; j++)
             {
                 this.carTuning.rearBumpers[j].price = carTuning.rearBumpers[j].price;
 
@@ -265,7 +265,7 @@ public class CarVisualTuning : MonoBehaviour
                 this.carTuning.rearBumpers[j].isEquiped = carTuning.rearBumpers[j].isEquiped;
             }
 
-            for (int k = 0; k < this.carTuning.archs.Count; k++)
+            for (int k = 0; k < this.carTuning.archs.Count && k < carTuning.archs.Count; k++)
             {
                 this.carTuning.archs[k].price = carTuning.archs[k].price;
 
@@ -278,7 +278,7 @@ public class CarVisualTuning : MonoBehaviour
                 this.carTuning.archs[k].isEquiped = carTuning.archs[k].isEquiped;
             }
 
-            for (int l = 0; l < this.carTuning.skirts.Count; l++)
+            for (int l = 0; l < this.carTuning.skirts.Count && l < carTuning.skirts.Count; l++)
             {
                 this.carTuning.skirts[l].price = carTuning.skirts[l].price;
 
@@ -291,7 +291,7 @@ public class CarVisualTuning : MonoBehaviour
                 this.carTuning.skirts[l].isEquiped = carTuning.skirts[l].isEquiped;
             }
 
-            for (int m = 0; m < this.carTuning.spoilers.Count; m++)
+            for (int m = 0; m < this.carTuning.spoilers.Count && m < carTuning.spoilers.Count; m++)
             {
                 this.carTuning.spoilers[m].price = carTuning.spoilers[m].price;
 
@@ -304,7 +304,7 @@ public class CarVisualTuning : MonoBehaviour
                 this.carTuning.spoilers[m].isEquiped = carTuning.spoilers[m].isEquiped;
             }
 
-            for (int n = 0; n < this.carTuning.windowsLattice.Count; n++)
+            for (int n = 0; n < this.carTuning.windowsLattice.Count && n < carTuning.windowsLattice.Count; n++)
             {
                 this.carTuning.windowsLattice[n].price = carTuning.windowsLattice[n].price;
 
@@ -318,7 +318,7 @@ public class CarVisualTuning : MonoBehaviour
             }
 
             // Rim and tire entries take no paint flag from the save.
-            for (int rimIndex = 0; rimIndex < this.wheelModification.rims.Count; rimIndex++)
+            for (int rimIndex = 0; rimIndex < this.wheelModification.rims.Count && rimIndex < carTuning.rims.Count; rimIndex++)
             {
                 this.wheelModification.rims[rimIndex].price = carTuning.rims[rimIndex].price;
 
@@ -329,7 +329,7 @@ public class CarVisualTuning : MonoBehaviour
                 this.wheelModification.rims[rimIndex].isEquiped = carTuning.rims[rimIndex].isEquiped;
             }
 
-            for (int tireIndex = 0; tireIndex < this.wheelModification.tires.Count; tireIndex++)
+            for (int tireIndex = 0; tireIndex < this.wheelModification.tires.Count && tireIndex < carTuning.tires.Count; tireIndex++)
             {
                 this.wheelModification.tires[tireIndex].price = carTuning.tires[tireIndex].price;
 

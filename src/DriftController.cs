@@ -37,7 +37,8 @@ public class DriftController: MonoBehaviour
     {
         Vector3 fwd = transform.forward;
         Vector3 mvDir = rb.velocity;
-        mvDir *= 1f / rb.velocity.magnitude;
+        // At rest the direction stays zero, and so does the angle.
+        mvDir *= rb.velocity.magnitude > 0 ? 1f / rb.velocity.magnitude : 0f;
 
         // d is the cosine and cross the sine of that angle about world up.
         float d = Vector3.Dot(mvDir, fwd);

@@ -229,11 +229,18 @@ public class GameController : MonoBehaviour
 
     public void StopGame()
     {
-        StartCoroutine(IStopGame());
+        // Only a race still in InGame can end, so later laps do not run the end twice.
+        if (this.gameState == GameState.InGame)
+        {
+            StartCoroutine(IStopGame());
+        }
     }
 
     public IEnumerator IStopGame()
     {
+        // Ending stops the race timer in Update.
+        this.gameState = GameState.Ending;
+
         cdi.ad.AdsMaster.HideBanner();
 
         // The car's score is banked here and then zeroed, so it cannot be added a second time.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine;
 
 /// <summary>
@@ -57,7 +58,7 @@ public static class GameData
             return;
         }
 
-        database.Child(user.UserId).GetValueAsync().ContinueWith(task =>
+        database.Child(user.UserId).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             string json = task.Result.GetRawJsonValue();
             if (string.IsNullOrEmpty(json))

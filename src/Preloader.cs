@@ -1,4 +1,5 @@
 using Firebase.Auth;
+using Firebase.Extensions;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,7 +17,10 @@ public class Preloader : MonoBehaviour
 
         auth = FirebaseAuth.DefaultInstance;
 
-        if (PlayerPrefs.GetInt("IsSigned") == 0)
+        // A password saved in plain text by an earlier version is not kept.
+        PlayerPrefs.SetString("PASSWORD", string.Empty);
+
+        if (PlayerPrefs.GetInt("IsSigned") == 0 || auth.CurrentUser == null)
         {
             GameData.LoadFromFile();
             GetDataState(false);
@@ -25,9 +29,14 @@ public class Preloader : MonoBehaviour
 
         LoadingUI.instance.Show();
 
-        auth.SignInWithEmailAndPasswordAsync(PlayerPrefs.GetString("EMAIL"), PlayerPrefs.GetString("PASSWORD")).ContinueWith(task => {
+        // Firebase keeps the signed-in user on the device, so no password is saved; the user is
+        // checked with the service again.
+        auth.CurrentUser.ReloadAsync().ContinueWithOnMainThread(task => {
             if (task.IsCanceled)
             {
+                GameData.LoadFromFile();
+                GetDataState(false);
+                return;
             }
             if (task.IsFaulted)
             {

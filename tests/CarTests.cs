@@ -136,7 +136,10 @@ public class CarTests : RaceScene
         Assert.True(b.activeSelf && !a.activeSelf);
         Input.keyDown = KeyCode.K;
         Engine.Run(.03f);
-        Assert.True(main.activeSelf);
+        Assert.True(main.activeSelf && !b.activeSelf);
+        Input.keyDown = KeyCode.K;
+        Engine.Run(.03f);
+        Assert.True(b.activeSelf);
     }
 
     CarLight on, off;

@@ -27,10 +27,8 @@ public class ProfileTests : SceneTest
         return email;
     }
 
-    static void StartSignedIn(string email, string password)
+    static void StartSignedIn()
     {
-        PlayerPrefs.SetString("EMAIL", email);
-        PlayerPrefs.SetString("PASSWORD", password);
         PlayerPrefs.SetInt("IsSigned", 1);
         MakeLoading();
         Make<Preloader>();
@@ -77,18 +75,18 @@ public class ProfileTests : SceneTest
     [Fact]
     public void SignedInStartLoadsTheCloudData()
     {
-        StartSignedIn(CloudPlayer(), "pw");
+        fb.SignInWithEmailAndPasswordAsync(CloudPlayer(), "pw");
+        StartSignedIn();
         Assert.Equal(900, GameData.GetMoney());
     }
 
     [Fact]
-    public void FailedSavedSignInKeepsTheLocalFile()
+    public void StartWithoutTheKeptUserLoadsTheLocalFile()
     {
-        string email = CloudPlayer();
+        CloudPlayer();
         GameData.AddMoney(40);
         GameData.SaveData();
-        fb.SignInWithEmailAndPasswordAsync(email, "pw");
-        StartSignedIn(email, "wrong");
+        StartSignedIn();
         Assert.Equal(40, GameData.GetMoney());
     }
 
@@ -104,6 +102,7 @@ public class ProfileTests : SceneTest
         auth.Register();
         RunUntil(() => Engine.loadedScene == "MainMenu");
         Assert.Equal(fb.CurrentUser.UserId, GameData.Data.profile.userID);
+        Assert.Empty(PlayerPrefs.GetString("PASSWORD"));
         GameData.LoadFromFile();
         Assert.Equal("Nick", GameData.Data.profile.nickname);
     }
@@ -114,7 +113,6 @@ public class ProfileTests : SceneTest
         AuthController auth = Wire<AuthController>(CloudPlayer(), "pw");
         GameData.AddMoney(100);
         PlayerPrefs.SetString("EMAIL", Mail());
-        PlayerPrefs.SetString("PASSWORD", "first");
         Engine.Step();
         Assert.True(auth.loginPanel.gameObject.activeSelf);
         auth.OpenRegisterPanel();
@@ -124,6 +122,7 @@ public class ProfileTests : SceneTest
         RunUntil(() => Engine.loadedScene == "MainMenu");
         Assert.Equal(900, GameData.GetMoney());
         Assert.Equal(1, PlayerPrefs.GetInt("IsSigned"));
+        Assert.Empty(PlayerPrefs.GetString("PASSWORD"));
     }
 
     [Fact]

@@ -75,6 +75,7 @@ public abstract class SceneTest
         axles.allWheels = new[] { Wheel(car, "WheelL", -1), Wheel(car, "WheelR", 1) };
         axles.frontAxle.leftWheel = axles.rearAxle.leftWheel = axles.allWheels[0];
         axles.frontAxle.rightWheel = axles.rearAxle.rightWheel = axles.allWheels[1];
+        axles.frontAxle.suspensionRate = 5;
         car.AddComponent<CarDynamics>();
         car.AddComponent<Arcader>();
         car.AddComponent<AxisCarController>();

@@ -57,6 +57,7 @@ public class TuningTests : SceneTest
         mod.UpdateTuning();
         mod.UpdateTuning();
         Assert.Equal(235, car.GetComponent<Drivetrain>().maxPower);
+        Assert.Equal(5, car.GetComponent<Axles>().frontAxle.suspensionRate);
         Assert.Equal("235", ui.powerLabel.text);
     }
 
@@ -112,6 +113,8 @@ public class TuningTests : SceneTest
         car.GetComponent<CarInfo>().SaveData();
 
         var fresh = Car();
+        fresh.GetComponent<CarVisualTuning>().carTuning.spoilers.Add(new Visual { part = Hidden() });
+        fresh.GetComponent<CarModification>().carModifications.modifications.RemoveAt(1);
         fresh.GetComponent<CarInfo>().LoadData();
         Engine.Run(0.1f);
         Assert.Equal("True 0 False 200 0", State(fresh));

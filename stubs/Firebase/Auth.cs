@@ -1,5 +1,6 @@
-// Stand-in for Firebase Authentication (a sign-in service): accounts kept in memory for the life
-// of the process. It answers through tasks as the real service does.
+// Stand-in for Firebase Authentication (a sign-in service): accounts and the signed-in user kept in
+// memory for the life of the process (the real service keeps that user on the device between
+// starts). It answers through tasks as the real service does.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -22,6 +23,12 @@ namespace Firebase.Auth
         public string UserId { get; internal set; }
 
         public string DisplayName { get; internal set; }
+
+        /// <summary>Asks the service for the account again; the stand-in keeps every account, so it succeeds.</summary>
+        public Task ReloadAsync()
+        {
+            return Task.CompletedTask;
+        }
     }
 
     public class FirebaseAuth

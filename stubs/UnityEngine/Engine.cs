@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop. Engine is the stand-in's own class, not a Unity
 // API: the host (the example, the tests) steps frames through it and drops every object with
-// Reset. It runs Awake, Start, FixedUpdate, Update, Invoke and coroutines as Unity does.
+// Reset. It runs Awake, Start, FixedUpdate, Update, Invoke and coroutines as Unity does, and, as
+// Unity does, SetActive and StartCoroutine throw when called from another thread.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -53,7 +54,7 @@ namespace UnityEngine
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<Coroutine> queued = new List<Coroutine>();
+        static readonly List<Action> queued = new List<Action>();
         static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static int mainThread = Thread.CurrentThread.ManagedThreadId;
@@ -96,16 +97,15 @@ namespace UnityEngine
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += FrameTime;
-            Coroutine[] started;
+            Action[] posted;
             lock (queued)
             {
-                started = queued.ToArray();
+                posted = queued.ToArray();
                 queued.Clear();
             }
-            foreach (Coroutine c in started)
+            foreach (Action action in posted)
             {
-                coroutines.Add(c);
-                Resume(c);
+                action();
             }
             MonoBehaviour[] live = Behaviours();
             foreach (MonoBehaviour b in live.Where(b => !b.started && Live(b)))
@@ -204,14 +204,24 @@ namespace UnityEngine
             }
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        /// <summary>Runs the action on the main thread at the start of the next frame.</summary>
+        internal static void RunOnMainThread(Action action)
         {
-            var c = new Coroutine { owner = owner, routine = routine };
+            lock (queued) queued.Add(action);
+        }
+
+        internal static void MainThreadOnly(string method)
+        {
             if (Thread.CurrentThread.ManagedThreadId != mainThread)
             {
-                lock (queued) queued.Add(c);
-                return c;
+                throw new InvalidOperationException(method + " can only be called from the main thread.");
             }
+        }
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            MainThreadOnly("StartCoroutine");
+            var c = new Coroutine { owner = owner, routine = routine };
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.Log("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
@@ -261,7 +271,6 @@ namespace UnityEngine
                 c.stopped = true;
             }
             coroutines.RemoveAll(c => c.stopped);
-            lock (queued) queued.RemoveAll(c => c.owner == (object)owner);
         }
 
         internal static void Invoke(MonoBehaviour owner, string method, float time)

@@ -87,6 +87,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            Engine.MainThreadOnly("SetActive");
             if (active == value)
             {
                 return;
