@@ -32,13 +32,7 @@ public class Preloader : MonoBehaviour
         // Firebase keeps the signed-in user on the device, so no password is saved; the user is
         // checked with the service again.
         auth.CurrentUser.ReloadAsync().ContinueWithOnMainThread(task => {
-            if (task.IsCanceled)
-            {
-                GameData.LoadFromFile();
-                GetDataState(false);
-                return;
-            }
-            if (task.IsFaulted)
+            if (task.IsCanceled || task.IsFaulted)
             {
                 GameData.LoadFromFile();
                 GetDataState(false);
