@@ -78,7 +78,7 @@ public class AuthController : MonoBehaviour
             {
                 Debug.Log(task.Exception);
                 loadingImage.SetActive(false);
-                message.text = task.Exception.InnerExceptions[0].Message.Replace("Firebase.FirebaseException: ", string.Empty); ;
+                message.text = task.Exception.InnerExceptions[0].Message.Replace("Firebase.FirebaseException: ", string.Empty);
                 return;
             }
 

@@ -196,8 +196,6 @@ public class GameController : MonoBehaviour
 
         this.cam.gameObject.GetComponent<CarCameras>().enabled = true;
 
-        this.cam.gameObject.GetComponent<CarCameras>().enabled = true;
-
         CinematicBorderUI.instance.Hide();
 
         this.gameUI.gameObject.SetActive(true);
