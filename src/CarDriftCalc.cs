@@ -11,7 +11,7 @@ public class CarDriftCalc : MonoBehaviour
     public bool inDrift;
     private Wheel leftRearWheel;
     private Wheel rightRearWheel;
-    private Drivetrain dt;
+    private Drivetrain drivetrain;
     private AxisCarController axis;
     public float currentMaxAngle;
     public float lastDriftDir;
@@ -19,7 +19,7 @@ public class CarDriftCalc : MonoBehaviour
     public bool wrongWay;
     public float driftAng;
     private float lastDist = 0;
-    private float timerT;
+    private float wrongWayTime;
 
     public float rayPower = 100;
 
@@ -32,7 +32,7 @@ public class CarDriftCalc : MonoBehaviour
         leftRearWheel = GetComponent<Axles>().rearAxle.leftWheel;
         rightRearWheel = GetComponent<Axles>().rearAxle.rightWheel;
         axis = GetComponent<AxisCarController>();
-        dt = GetComponent<Drivetrain>();
+        drivetrain = GetComponent<Drivetrain>();
     }
 
     void Update()
@@ -49,12 +49,11 @@ public class CarDriftCalc : MonoBehaviour
             {
                 var targ = LapCounter.instance.currentCheckpoint;
                 var targSpeed = LapCounter.instance.currentCheckpointSpeed + 20;
-                var currentSpeed = rb.velocity.magnitude * 3.6f;
 
-                if (currentSpeed > targSpeed && targSpeed > 40)
+                if (speed > targSpeed && targSpeed > 40)
                 {
                     print("Auto brake");
-                    axis.brakeInput = Mathf.Clamp((currentSpeed - targSpeed) / 10f, 0f, 1f);
+                    axis.brakeInput = Mathf.Clamp((speed - targSpeed) / 10f, 0f, 1f);
                 }
 
                 if (targ != null)
@@ -64,14 +63,14 @@ public class CarDriftCalc : MonoBehaviour
                         var dist = Vector3.Distance(transform.position, targ.position);
                         if (dist > lastDist || dist > 200)
                         {
-                            timerT += Time.deltaTime;
-                            if (timerT > 1)
+                            wrongWayTime += Time.deltaTime;
+                            if (wrongWayTime > 1)
                             {
                                 wrongWay = true;
                             }
-                            if (timerT > 3)
+                            if (wrongWayTime > 3)
                             {
-                                timerT = 0;
+                                wrongWayTime = 0;
                                 wrongWay = false;
                                 GameController.instance.Respawn();
                             }
@@ -79,7 +78,7 @@ public class CarDriftCalc : MonoBehaviour
                         else
                         {
                             wrongWay = false;
-                            timerT = 0;
+                            wrongWayTime = 0;
                         }
                         lastDist = dist;
                     }
@@ -88,7 +87,7 @@ public class CarDriftCalc : MonoBehaviour
 
             if (allowDrift && !wrongWay)
             {
-                if (rb.velocity.magnitude * 3.6 > 20 && dt.gear > 1)
+                if (rb.velocity.magnitude * 3.6 > 20 && drivetrain.gear > 1)
                 {
                     if (Mathf.Abs(driftAng) > 10)
                     {
@@ -175,6 +174,6 @@ public class CarDriftCalc : MonoBehaviour
         velocity *= rb.velocity.magnitude > 0 ? 1f / rb.velocity.magnitude : 0f;
         float dotForward = Vector3.Dot(velocity, heading);
         float dotUp = Vector3.Dot(Vector3.up, Vector3.Cross(heading, velocity));
-        angle = Mathf.Atan2(dotUp, dotForward) * 180.0f / 3.141592f;
+        angle = Mathf.Atan2(dotUp, dotForward) * 180.0f / Mathf.PI;
     }
 }
