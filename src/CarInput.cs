@@ -61,9 +61,9 @@ public class CarInput: MonoBehaviour
                 steerInputRaw = Input.acceleration.x * 1;
                 // Keeps half of the change since last frame, which averages old and new: old 0,
                 // tilt 0.4 gives 0.2.
-                float a = steerInputRaw - oldSteerInputRaw;
-                float ls = a * 0.5f;
-                steerInputRaw -= ls;
+                float change = steerInputRaw - oldSteerInputRaw;
+                float halfChange = change * 0.5f;
+                steerInputRaw -= halfChange;
                 // With multiplier 2 and linearity 0.1, raw 0.2 becomes 0.4 and then 0.04 + 0.9 *
                 // 0.064 ≈ 0.098.
                 steerInput = Linearize(steerInputRaw * steerInputMultiplier, steerInputLinearity * linearityFactor);

@@ -162,30 +162,30 @@ public class CarModification : MonoBehaviour
         // parts.
         Modification m = new Modification();
 
-        foreach(Modification mm in mod.modifications)
+        foreach(Modification part in mod.modifications)
         {
             // Outside the shop only equipped parts count. In the shop, the browsed category uses
             // its selected part instead, so the player sees its effect before buying. Other
             // categories keep their equipped parts.
             if (!inShop)
             {
-                if (!mm.isEquiped)
+                if (!part.isEquiped)
                 {
                     continue;
                 }
             }
             else
             {
-                if (mm.modificationType == CarUIModification.instance.selectedType)
+                if (part.modificationType == CarUIModification.instance.selectedType)
                 {
-                    if (!mm.isSelected)
+                    if (!part.isSelected)
                     {
                         continue;
                     }
                 }
                 else
                 {
-                    if (!mm.isEquiped)
+                    if (!part.isEquiped)
                     {
                         continue;
                     }
@@ -193,27 +193,27 @@ public class CarModification : MonoBehaviour
             }
             
 
-            m.power += mm.power;
-            m.rpm += mm.rpm;
-            m.torque += mm.torque;
-            m.torqueRPM += mm.torqueRPM;
-            m.maxRPM += mm.maxRPM;
-            m.engineInertia += mm.engineInertia;
-            m.drivetrainInertia += mm.drivetrainInertia;
-            m.shiftUPRpm += mm.shiftUPRpm;
-            m.shiftDownRpm += mm.shiftDownRpm;
-            m.brakePower += mm.brakePower;
-            m.handBrakePower += mm.handBrakePower;
-            m.suspensionHeight += mm.suspensionHeight;
-            m.suspensionDamp += mm.suspensionDamp;
-            m.diffLock += mm.diffLock;
+            m.power += part.power;
+            m.rpm += part.rpm;
+            m.torque += part.torque;
+            m.torqueRPM += part.torqueRPM;
+            m.maxRPM += part.maxRPM;
+            m.engineInertia += part.engineInertia;
+            m.drivetrainInertia += part.drivetrainInertia;
+            m.shiftUPRpm += part.shiftUPRpm;
+            m.shiftDownRpm += part.shiftDownRpm;
+            m.brakePower += part.brakePower;
+            m.handBrakePower += part.handBrakePower;
+            m.suspensionHeight += part.suspensionHeight;
+            m.suspensionDamp += part.suspensionDamp;
+            m.diffLock += part.diffLock;
 
-            m.mass += mm.mass;
+            m.mass += part.mass;
 
-            m.alingStrength += mm.alingStrength;
-            m.counterSteering += mm.counterSteering;
-            m.yawDamper += mm.yawDamper;
-            m.overallStrength += mm.overallStrength;
+            m.alingStrength += part.alingStrength;
+            m.counterSteering += part.counterSteering;
+            m.yawDamper += part.yawDamper;
+            m.overallStrength += part.overallStrength;
         }
 
         drivetrain.maxPower += m.power;
@@ -283,8 +283,8 @@ public class CarModification : MonoBehaviour
                 Debug.Log("Save");
                 SaveInfo();
             }
-            string s = carData.carModification;
-            Modifications mod = JsonUtility.FromJson<Modifications>(s);
+            string json = carData.carModification;
+            Modifications mod = JsonUtility.FromJson<Modifications>(json);
             for (int i = 0; i < mod.modifications.Count && i < carModifications.modifications.Count; i++)
             {
                 carModifications.modifications[i].isBuyed = mod.modifications[i].isBuyed;

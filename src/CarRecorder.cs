@@ -60,12 +60,12 @@ public class CarRecorder: MonoBehaviour
         if (recordData != null)
         {
             recordData.endScore = GameController.instance.driftScore;
-            string s = JsonUtility.ToJson(recordData);
+            string json = JsonUtility.ToJson(recordData);
             // The best run is stored per level under "RecordData" plus the level name.
             string best = PlayerPrefs.GetString("RecordData" + GameController.instance.levelName);
             if(best == string.Empty)
             {
-                PlayerPrefs.SetString("RecordData" + GameController.instance.levelName, s);
+                PlayerPrefs.SetString("RecordData" + GameController.instance.levelName, json);
             }
             else
             {
@@ -74,7 +74,7 @@ public class CarRecorder: MonoBehaviour
                 // ghost.
                 if(savedRecord.endScore < recordData.endScore)
                 {
-                    PlayerPrefs.SetString("RecordData" + GameController.instance.levelName, s);
+                    PlayerPrefs.SetString("RecordData" + GameController.instance.levelName, json);
                 }
             }
         }
@@ -100,8 +100,8 @@ public class CarRecorder: MonoBehaviour
 
     public void LoadData()
     {
-        string s = PlayerPrefs.GetString("RecordData" + GameController.instance.levelName);
-        recordData = JsonUtility.FromJson<RecordData>(s);
+        string json = PlayerPrefs.GetString("RecordData" + GameController.instance.levelName);
+        recordData = JsonUtility.FromJson<RecordData>(json);
 
         Debug.Log("Ghost Data loading");
 

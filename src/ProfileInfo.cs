@@ -49,15 +49,15 @@ public class ProfileInfo : MonoBehaviour
 
 
         nickName.text = GameData.Data.profile.nickname.ToUpper();
-        var cuttenRank = RangController.instance.GetRankAtID(GameData.Data.profile.rank);
+        var currentRank = RangController.instance.GetRankAtID(GameData.Data.profile.rank);
         var nextRank = RangController.instance.GetRankAtID(GameData.Data.profile.rank + 1);
         currentXP.text = GameData.Data.profile.xp + "XP";
         nextRankXP.text = nextRank.needXP + "XP";
-        rank.text = cuttenRank.description.ToUpper();
+        rank.text = currentRank.description.ToUpper();
 
-        rankXpSlider.fillAmount = (float)GameData.Data.profile.xp / (float)nextRank.needXP;
+        rankXpSlider.fillAmount = (float)GameData.Data.profile.xp / nextRank.needXP;
         allUserInfo.text = allColData.ToUpper();
-        previewImage.sprite = cuttenRank.rankImage;
+        previewImage.sprite = currentRank.rankImage;
 
         signOutButton.SetActive (false);
         syncButton.SetActive(false);
